@@ -114,6 +114,9 @@ public class BattleSystem : MonoBehaviour
             PLImage = GameObject.Find("HP_Canvas/PL_Sita _上地").GetComponent<Image>();
 
             NowHP = MaxHP;
+
+            // GotoRetry reloads the stage stored here.
+            PlayerPrefs.SetInt("NowStege", NowStege);
         }
 
         // The sliders and the camera AudioSource must be found before the config files are read,
@@ -863,7 +866,8 @@ public class BattleSystem : MonoBehaviour
     {
         Instantiate(MySEObj);
 
-        // Any value other than 1, 2 or 3, including a missing key (0), loads nothing.
+        // Start stores the stage under this key. Any value other than 1, 2 or 3, including a
+        // missing key (0), loads nothing.
         switch (PlayerPrefs.GetInt("NowStege"))
         {
             case 1:
