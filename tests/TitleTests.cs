@@ -29,9 +29,7 @@ public class TitleTests : SceneTest
     public void SecondStartRestoresSavedSettingsWithConfigBDecidingTheFilter()
     {
         BattleSystem bs = Start("Title");
-        Get<Slider>("SystemButtonCanvas/BGMSlider").value = 0.1f;
-        Get<Slider>("SystemButtonCanvas/SESlider").value = 0.2f;
-        Get<Slider>("SystemButtonCanvas/VoiceSlider").value = 0.3f;
+        MoveSliders(0.1f, 0.2f, 0.3f);
         bs.MyHukuMode = 2;
         bs.NowFilterModeID = true;
         bs.EasyModeToggle.isOn = false;
@@ -59,9 +57,7 @@ public class TitleTests : SceneTest
     public void VolumeSlidersSetTheVolumesAndConfigWriterSavesThem()
     {
         BattleSystem bs = Start("Title");
-        Get<Slider>("SystemButtonCanvas/BGMSlider").value = 0.7f;
-        Get<Slider>("SystemButtonCanvas/SESlider").value = 0.8f;
-        Get<Slider>("SystemButtonCanvas/VoiceSlider").value = 0.9f;
+        MoveSliders(0.7f, 0.8f, 0.9f);
         bs.SetBGMVol();
         bs.SetSEVol();
         bs.SetVoiVol();
@@ -104,5 +100,12 @@ public class TitleTests : SceneTest
 
         BattleSystem stage = Start("Stage_1");
         Assert.Same(stage, BattleSystem.GetBattleSystem);
+    }
+
+    private static void MoveSliders(float bgm, float se, float voice)
+    {
+        Get<Slider>("SystemButtonCanvas/BGMSlider").value = bgm;
+        Get<Slider>("SystemButtonCanvas/SESlider").value = se;
+        Get<Slider>("SystemButtonCanvas/VoiceSlider").value = voice;
     }
 }
