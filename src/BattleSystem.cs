@@ -352,8 +352,8 @@ public class BattleSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// With no toggle in the scene, nothing is written and the file stays empty. The next
-    /// SetConfigC_Read would then fail on ReadBoolean.
+    /// With no toggle in the scene, the current easy-mode flag is written, so the next
+    /// SetConfigC_Read always finds a bool.
     /// </summary>
     public void SetConfigC_Writer()
     {
@@ -363,8 +363,8 @@ public class BattleSystem : MonoBehaviour
         if (EasyModeToggle != null)
         {
             S_f_EasyMode = EasyModeToggle.isOn;
-            _bw.Write(S_f_EasyMode);
         }
+        _bw.Write(S_f_EasyMode);
         _file.Close();
         _bw.Close();
     }

@@ -26,6 +26,16 @@ public class TitleTests : SceneTest
     }
 
     [Fact]
+    public void FirstStartWithoutEasyModeToggleStoresTheDefaultForTheNextStart()
+    {
+        BattleSystem bs = Start("Stage_1");
+        Assert.Equal(new byte[] { 1 }, DataFile("MyConfigC.dat"));
+
+        bs = Start("Title");
+        Assert.True(bs.EasyModeToggle.isOn);
+    }
+
+    [Fact]
     public void SecondStartRestoresSavedSettingsWithConfigBDecidingTheFilter()
     {
         BattleSystem bs = Start("Title");
