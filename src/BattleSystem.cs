@@ -259,8 +259,7 @@ public class BattleSystem : MonoBehaviour
 
     /// <summary>
     /// The read order must match SetConfig_Writer exactly: three floats, then MyHukuMode, then a
-    /// bool. MyHukuMode is an int but is read as UInt16, so its bytes line up only while the
-    /// writer's layout matches.
+    /// bool. MyHukuMode is an int and is read back as one.
     /// </summary>
     public void SetConfig_Read()
     {
@@ -279,7 +278,7 @@ public class BattleSystem : MonoBehaviour
         MyVoiSlider.value = S_f_VoiVol;
         MyVoice = MyVoiSlider.value;
 
-        MyHukuMode = _bw.ReadUInt16();
+        MyHukuMode = _bw.ReadInt32();
 
         NowFilterModeID = _bw.ReadBoolean();
 
@@ -301,8 +300,8 @@ public class BattleSystem : MonoBehaviour
         S_f_VoiVol = MyVoiSlider.value;
         _bw.Write(S_f_VoiVol);
 
-        // An int is written here as 4 bytes, while the reader consumes 2 for it. Any change must
-        // keep both sides in step.
+        // An int is written here as 4 bytes, and the reader reads an int. Any change must keep
+        // both sides in step.
         _bw.Write(MyHukuMode);
 
         // This filter flag is also stored in MyConfigB. Start reads MyConfigB after this file, so
