@@ -249,12 +249,12 @@ public class BattleSystem : MonoBehaviour
         // The file is opened with OpenOrCreate. An empty file makes ReadSingle throw
         // end-of-stream.
         FileStream _file = File.Open(Application.persistentDataPath + "/MySaveFile.dat", FileMode.OpenOrCreate, FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
-        BinaryReader _bw = new BinaryReader(_file);
+        BinaryReader _br = new BinaryReader(_file);
 
-        MyStageID = _bw.ReadSingle();
+        MyStageID = _br.ReadSingle();
 
         _file.Close();
-        _bw.Close();
+        _br.Close();
     }
 
     /// <summary>
@@ -264,26 +264,26 @@ public class BattleSystem : MonoBehaviour
     public void SetConfig_Read()
     {
         FileStream _file = File.Open(Application.persistentDataPath + "/MyConfig.dat", FileMode.OpenOrCreate, FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
-        BinaryReader _bw = new BinaryReader(_file);
+        BinaryReader _br = new BinaryReader(_file);
 
-        S_f_BGMVol = _bw.ReadSingle();
+        S_f_BGMVol = _br.ReadSingle();
         MyBGMSlider.value = S_f_BGMVol;
         BGMAS.volume = MyBGMSlider.value;
 
-        S_f_SEVol = _bw.ReadSingle();
+        S_f_SEVol = _br.ReadSingle();
         MySESlider.value = S_f_SEVol;
         MySE = MySESlider.value;
 
-        S_f_VoiVol = _bw.ReadSingle();
+        S_f_VoiVol = _br.ReadSingle();
         MyVoiSlider.value = S_f_VoiVol;
         MyVoice = MyVoiSlider.value;
 
-        MyHukuMode = _bw.ReadInt32();
+        MyHukuMode = _br.ReadInt32();
 
-        NowFilterModeID = _bw.ReadBoolean();
+        NowFilterModeID = _br.ReadBoolean();
 
         _file.Close();
-        _bw.Close();
+        _br.Close();
     }
 
     public void SetConfig_Writer()
@@ -315,12 +315,12 @@ public class BattleSystem : MonoBehaviour
     public void SetConfigB_Read()
     {
         FileStream _file = File.Open(Application.persistentDataPath + "/MyConfigB.dat", FileMode.OpenOrCreate, FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
-        BinaryReader _bw = new BinaryReader(_file);
+        BinaryReader _br = new BinaryReader(_file);
 
-        NowFilterModeID = _bw.ReadBoolean();
+        NowFilterModeID = _br.ReadBoolean();
 
         _file.Close();
-        _bw.Close();
+        _br.Close();
     }
 
     public void SetConfigB_Writer()
@@ -337,9 +337,9 @@ public class BattleSystem : MonoBehaviour
     public void SetConfigC_Read()
     {
         FileStream _file = File.Open(Application.persistentDataPath + "/MyConfigC.dat", FileMode.OpenOrCreate, FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
-        BinaryReader _bw = new BinaryReader(_file);
+        BinaryReader _br = new BinaryReader(_file);
 
-        S_f_EasyMode = _bw.ReadBoolean();
+        S_f_EasyMode = _br.ReadBoolean();
 
         if (EasyModeToggle != null)
         {
@@ -347,7 +347,7 @@ public class BattleSystem : MonoBehaviour
         }
 
         _file.Close();
-        _bw.Close();
+        _br.Close();
     }
 
     /// <summary>
