@@ -197,16 +197,16 @@ public class BattleSystem : MonoBehaviour
     {
         if (ID == false)
         {
-            for (int As = 0; As < _Texture.Length; As++)
+            for (int i = 0; i < _Texture.Length; i++)
             {
-                _Texture[As].filterMode = FilterMode.Point;
+                _Texture[i].filterMode = FilterMode.Point;
             }
         }
         else
         {
-            for (int As = 0; As < _Texture.Length; As++)
+            for (int i = 0; i < _Texture.Length; i++)
             {
-                _Texture[As].filterMode = FilterMode.Trilinear;
+                _Texture[i].filterMode = FilterMode.Trilinear;
             }
         }
     }
