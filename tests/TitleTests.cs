@@ -28,10 +28,10 @@ public class TitleTests : SceneTest
     [Fact]
     public void FirstStartWithoutEasyModeToggleStoresTheDefaultForTheNextStart()
     {
-        BattleSystem bs = Start("Stage_1");
+        Start("Stage_1");
         Assert.Equal(new byte[] { 1 }, DataFile("MyConfigC.dat"));
 
-        bs = Start("Title");
+        BattleSystem bs = Start("Title");
         Assert.True(bs.EasyModeToggle.isOn);
     }
 
